@@ -562,12 +562,12 @@ namespace PFileViewer
                     choofdlog.Filter = "All Files (*.*)|*.*|"
                          + "All Supported Files "
                          + "(*.hpgl;*.plt;*.stl;*.obj;*.dxf;*.dwg;*.igs;*.iges;*.3mf;" // CAD
-                         + "*.bmp;*.dip;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
+                         + "*.bmp;*.dib;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
                          + "*.mp3;*.mp4;*.mov;*.wav;*.wmv;*.mpg;*.ogg;" //Multimedia
                          + "*.pps;*.ppsm;*.ppsx;*.ppt;*.pptm;*.pptx;*.vdw;*.vdx;*.vsd;*.vsdm;*.vsdx;*.vss;*.vssm;*.vssx;*.vst;*.pdf;*.html;" // Ppt and vsd 
-                         + "*.xls;*.xlsx;*.csv*;.txt;*.doc;*.docx;*.rtf;*.odt)" // Microsoft Documents and txt
+                         + "*.xls;*.xlsx;*.csv;*.txt;*.doc;*.docx;*.rtf;*.odt)" // Microsoft Documents and txt
                          + "|*.hpgl;*.plt;*.stl;*.obj;*.dxf;*.dwg;*.igs;*.iges;*.3mf;" // CAD
-                         +"*.bmp;*.dip;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
+                         +"*.bmp;*.dib;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
                          + "*.mp3;*.mp4;*.mov;*.wav;*.wmv;*.mpg;*.ogg;" //Multimedia
                          +"*.pps;*.ppsm;*.ppsx;*.ppt;*.pptm;*.pptx;*.vdw;*.vdx;*.vsd;*.vsdm;*.vsdx;*.vss;*.vssm;*.vssx;*.vst;*.pdf;*.html;"
                          +"*.xls;*.xlsx;*.csv;*.txt;*.doc;*.docx;*.rtf;*.odt"
@@ -605,12 +605,12 @@ namespace PFileViewer
                     choofdlog.Filter = "All Files (*.*)|*.*|"
                         + "All Supported Files "
                          + "(*.hpgl;*.plt;*.stl;*.obj;*.dxf;*.dwg;*.igs;*.iges;*.3mf;" // CAD
-                         + "*.bmp;*.dip;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
+                         + "*.bmp;*.dib;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
                          + "*.mp3;*.mp4;*.mov;*.wav;*.wmv;*.mpg;*.ogg;" //Multimedia
                          + "*.pps;*.ppsm;*.ppsx;*.ppt;*.pptm;*.pptx;*.vdw;*.vdx;*.vsd;*.vsdm;*.vsdx;*.vss;*.vssm;*.vssx;*.vst;*.pdf;*.html;" // Ppt and vsd 
                          + "*.xls;*.xlsx;*.csv;*.txt;*.doc;*.docx;*.rtf;*.odt)" // Microsoft Documents and txt
                          + "|*.hpgl;*.plt;*.stl;*.obj;*.dxf;*.dwg;*.igs;*.iges;*.3mf;" // CAD
-                         + "*.bmp;*.dip;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
+                         + "*.bmp;*.dib;*.rle;*.tif;*.tiff;*.gif;*.jpg;*.jpeg;*.png;*.dcm;" // images
                          + "*.mp3;*.mp4;*.mov;*.wav;*.wmv;*.mpg;*.ogg;" //Multimedia
                          + "*.pps;*.ppsm;*.ppsx;*.ppt;*.pptm;*.pptx;*.vdw;*.vdx;*.vsd;*.vsdm;*.vsdx;*.vss;*.vssm;*.vssx;*.vst;*.pdf;*.html;"
                          + "*.xls;*.xlsx;*.csv;*.txt;*.doc;*.docx;*.rtf;*.odt"
@@ -1031,6 +1031,7 @@ namespace PFileViewer
                         MainPDFViewer.Renderer.MouseWheelMode = MouseWheelMode.Disabled;
                         MainPDFViewer.Renderer.Zoom = 1.0f;
                         this.Text = "Northwind File Viewer: " + fileNameOnly;
+                        printToolStripMenuItem.Visible = true;
                     }
                     catch (Exception)
                     {
@@ -2557,9 +2558,9 @@ namespace PFileViewer
 
         private void printToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // picClass is checked first because a PDF's kind is Doc, which would otherwise fall to
-            // the browser branch.
-            if (picClass == PictureClass.PDF)
+            // The PDF viewer is checked first: a PDF's kind is Doc, which would otherwise fall to the
+            // browser branch, and CAD and Visio files are shown there as PDF too.
+            if (picClass == PictureClass.PDF || MainPDFViewer.Visible)
             {
                 printPDF();
             }
@@ -2613,9 +2614,28 @@ namespace PFileViewer
             }
         }
 
+        /// <summary>
+        /// Renders the current document to PDF through GroupDocs, as CADToPDF does, and prints it
+        /// as printPDF does.
+        /// </summary>
         private void printGroupDoc()
         {
-
+            try
+            {
+                using (GroupDocs.Viewer.Viewer viewer = new GroupDocs.Viewer.Viewer(currentFilePath))
+                using (PdfiumViewer.PdfDocument document = CADToPDF(viewer, currentFilePath))
+                {
+                    PrintDialog _printDialog = new PrintDialog() { AllowSomePages = true };
+                    System.Drawing.Printing.PrintDocument pdoc = document.CreatePrintDocument();
+                    _printDialog.Document = pdoc;
+                    if (_printDialog.ShowDialog() == DialogResult.OK)
+                        pdoc.Print();
+                }
+            }
+            catch (Exception f)
+            {
+                MessageBox.Show("Document Printing Error.");
+            }
         }
 
         /// <summary>
