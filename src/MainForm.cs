@@ -1718,7 +1718,7 @@ namespace PFileViewer
             int x, offset;
             byte val;
             BitmapData bmData =
-              bmp.LockBits(new Rectangle(0, 0, imgWidthP, imgHeightP), ImageLockMode.ReadOnly, bmp.PixelFormat);
+              bmp.LockBits(new Rectangle(0, 0, imgWidthP, imgHeightP), ImageLockMode.WriteOnly, bmp.PixelFormat);
             int inc = 3;
             for (int y = 0; y < bmData.Height; y++)
             {
@@ -1774,7 +1774,7 @@ namespace PFileViewer
             int x, offset;
             byte val;
             BitmapData bmData = bmp.LockBits(new Rectangle(0, 0, imgWidthP, imgHeightP),
-              ImageLockMode.ReadOnly, bmp.PixelFormat);
+              ImageLockMode.WriteOnly, bmp.PixelFormat);
             int inc = 3;
             for (int y = 0; y < bmData.Height; y++)
             {
