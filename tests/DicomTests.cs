@@ -48,7 +48,7 @@ namespace PFileViewer.Tests
                 Assert.Equal(102, shown.GetPixel(2, 0).R);
                 Assert.Equal(255, shown.GetPixel(2, 1).R);
                 Assert.Equal("Northwind File Viewer: grey8.dcm", form.Text);
-                Assert.True(Ui.Item(form, "toolStripDICOMTags").Visible);
+                Assert.True(Ui.Item(form, "toolStripDICOMTags").Available);
             });
         }
 

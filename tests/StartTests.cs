@@ -80,8 +80,8 @@ namespace PFileViewer.Tests
                 Ui.Call(form, "ReadAndDisplayFile", image, "before-unknown.png");
                 Ui.Call(form, "ReadAndDisplayFile", unknown, "notes.xyz");
                 Assert.Equal("Size: ", Ui.Item(form, "SizeLabel").Text);
-                Assert.False(Ui.Item(form, "printToolStripMenuItem").Visible);
-                Assert.False(Ui.Item(form, "toolStripZoomFit").Visible);
+                Assert.False(Ui.Item(form, "printToolStripMenuItem").Available);
+                Assert.False(Ui.Item(form, "toolStripZoomFit").Available);
                 form.Close();
             });
             Assert.Equal(new[] { "Ths file format is not supported." }, ui.Messages);

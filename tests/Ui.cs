@@ -169,6 +169,8 @@ namespace PFileViewer.Tests
         /// </summary>
         public static MainForm NewMainForm(bool show = true)
         {
+            // Each test starts as a first run, without window bounds saved by another.
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Predator\PFileViewer\Settings", false);
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(form, null);
             SetField(form, "Copyright", "Copyright © 1994 – 2026 Northwind Labs Ltd. All rights reserved. Version 12.0.3.36");
@@ -203,12 +205,15 @@ namespace PFileViewer.Tests
             return Get<ToolStripItem>(form, name);
         }
 
-        /// <summary>What the control shows, as a bitmap.</summary>
+        /// <summary>What the control paints, as a bitmap.</summary>
         public static Bitmap Snapshot(Control control)
         {
-            Application.DoEvents();
             Bitmap shot = new Bitmap(control.Width, control.Height);
-            control.DrawToBitmap(shot, new Rectangle(Point.Empty, control.Size));
+            using (Graphics g = Graphics.FromImage(shot))
+            {
+                g.Clear(control.BackColor);
+                Call(control, "OnPaint", new PaintEventArgs(g, new Rectangle(Point.Empty, control.Size)));
+            }
             return shot;
         }
 
