@@ -99,10 +99,10 @@ namespace PFileViewer.Tests
                 Assert.Equal(form.Width, Registry.GetValue(key, "MainWidth", null));
                 Assert.Equal(30, Registry.GetValue(key, "MainTop", null));
 
+                MainForm next = Ui.NewMainForm();
                 Registry.SetValue(key, "MainLeft", -1920);
                 Registry.SetValue(key, "MainHeight", 50);
-                MainForm next = Ui.NewMainForm();
-                // Mono centres a shown window after Load, so Load's bounds are read again here.
+                // Mono centres a shown window after Load, so Load runs again on the shown one.
                 Ui.Call(next, "MainForm_Load", null, EventArgs.Empty);
                 Assert.Equal(0, next.DesktopBounds.Left);
                 Assert.Equal(200, next.Height);

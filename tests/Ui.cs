@@ -169,8 +169,9 @@ namespace PFileViewer.Tests
         /// </summary>
         public static MainForm NewMainForm(bool show = true)
         {
-            // Each test starts as a first run, without window bounds saved by another.
-            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Predator\PFileViewer\Settings", false);
+            // Each test starts with the same saved window bounds, whatever another test saved.
+            foreach (string[] value in new[] { new[] { "MainHeight", "700" }, new[] { "MainWidth", "1000" }, new[] { "MainLeft", "0" }, new[] { "MainTop", "0" } })
+                Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\SOFTWARE\Predator\PFileViewer\Settings", value[0], int.Parse(value[1]));
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(form, null);
             SetField(form, "Copyright", "Copyright © 1994 – 2026 Northwind Labs Ltd. All rights reserved. Version 12.0.3.36");
