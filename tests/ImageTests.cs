@@ -102,6 +102,11 @@ namespace PFileViewer.Tests
                 Assert.Equal("ThreeMF/ThumbnailSource", kind("a.3mf"));
                 Assert.Equal("DCM/Xray", kind("a.DCM"));
                 Assert.Equal("MP3/Video", kind("a.mp3"));
+                Assert.Equal("DOC/Doc", kind("a.rtf"));
+                Assert.Equal("PPT/Doc", kind("a.pps"));
+                Assert.Equal("HTML/Doc", kind("a.htm"));
+                Assert.Equal("DWG/CAD", kind("a.DWG"));
+                Assert.Equal("VDWetc/Visio", kind("a.vsdx"));
 
                 Func<PixelFormat, int> depth = format => (int)Ui.Call(form, "BitDepthFromImage", new Bitmap(2, 2, format));
                 Assert.Equal(8, depth(PixelFormat.Format8bppIndexed));
