@@ -156,13 +156,11 @@ namespace GroupDocs.Viewer.Options
 
     public class CadOptions
     {
-        public float ScaleFactor { get; private set; }
-
         public bool RenderLayouts { get; set; }
 
         public static CadOptions ForRenderingByScaleFactor(float scaleFactor)
         {
-            return new CadOptions { ScaleFactor = scaleFactor };
+            return new CadOptions();
         }
     }
 

@@ -42,6 +42,8 @@ namespace PFileViewer.Tests
             Ui ui = Ui.Run(u =>
             {
                 u.FileToOpen = path;
+                u.OnDialog = dialog => Assert.Contains("All Supported Files (*.hpgl;*.plt;*.stl;*.obj;*.dxf;*.dwg;*.igs;*.iges;*.3mf;*.bmp;*.dib;",
+                    ((FileDialog)Ui.Field(dialog, "owner")).Filter);
                 MainForm form = Ui.NewMainForm();
                 Ui.Control<ToolStripButton>(form, "toolStripOpen").PerformClick();
                 Assert.Equal("Size: 30 X 20", Ui.Item(form, "SizeLabel").Text);

@@ -33,6 +33,7 @@ namespace PFileViewer.Tests
         public List<Form> Dialogs = new List<Form>();
         /// <summary>Called with each dialog form that is not a message box, before it is answered.</summary>
         public Action<Form> OnDialog;
+        private Exception dialogFailure;
 
         // Every test runs on this one STA thread, since WinForms windows belong to their thread.
         private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
@@ -65,6 +66,7 @@ namespace PFileViewer.Tests
                         timer.Start();
                         try { body(ui); }
                         catch (Exception ex) { failure = ex; }
+                        failure = failure ?? ui.dialogFailure;
                         foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                             form.Dispose();
                     }
@@ -92,8 +94,15 @@ namespace PFileViewer.Tests
                 }
                 object dialog = Field(form, "owner") as CommonDialog;
                 Dialogs.Add(form);
-                if (OnDialog != null)
-                    OnDialog(form);
+                try
+                {
+                    if (OnDialog != null)
+                        OnDialog(form);
+                }
+                catch (Exception e)
+                {
+                    dialogFailure = dialogFailure ?? e;
+                }
                 if (dialog is FileDialog)
                 {
                     ((ComboBox)Field(dialog, "fileNameComboBox")).Text = FileToOpen;
