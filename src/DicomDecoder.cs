@@ -71,6 +71,7 @@ namespace PFileViewer
         public bool signedImage;
 
         private byte[] file = new byte[0];
+        private string transferSyntax;
         private int position;
         private bool littleEndian;
         private bool explicitVR;
@@ -90,6 +91,7 @@ namespace PFileViewer
             width = height = bitsAllocated = samplesPerPixel = planarConfiguration = pixelOffset = pixelLength = 0;
             windowCentre = windowWidth = 0;
             signedImage = false;
+            transferSyntax = ImplicitVRLittleEndian;
             try
             {
                 file = File.ReadAllBytes(fileName);
@@ -100,13 +102,8 @@ namespace PFileViewer
                     // in the transfer syntax that the group names.
                     position = 132;
                     explicitVR = true;
-                    string transferSyntax = ImplicitVRLittleEndian;
                     while (position + 4 <= file.Length && BitConverter.ToUInt16(file, position) == 0x0002)
-                    {
-                        string value = ReadElement();
-                        if (lastTag == 0x00020010)
-                            transferSyntax = value;
-                    }
+                        ReadElement();
                     if (transferSyntax == ImplicitVRLittleEndian)
                         explicitVR = false;
                     else if (transferSyntax == ExplicitVRBigEndian)
@@ -137,8 +134,6 @@ namespace PFileViewer
             }
         }
 
-        private uint lastTag;
-
         private ushort ReadUInt16()
         {
             ushort value = littleEndian ? BitConverter.ToUInt16(file, position) : (ushort)(file[position] << 8 | file[position + 1]);
@@ -155,7 +150,7 @@ namespace PFileViewer
         }
 
         /// <summary>Reads one data element, records what the image needs and adds its line to dicomInfo.</summary>
-        private string ReadElement()
+        private void ReadElement()
         {
             // The file meta group is always little endian.
             bool savedEndian = littleEndian;
@@ -181,7 +176,6 @@ namespace PFileViewer
                 vr = dictionary.ContainsKey(tag) ? dictionary[tag][0] : (tag & 0xFFFF) == 0 ? "UL" : "UN";
                 length = ReadUInt32();
             }
-            lastTag = tag;
 
             string value;
             if (tag == 0x7FE00010)
@@ -202,7 +196,6 @@ namespace PFileViewer
             }
             Record(tag, value);
             littleEndian = savedEndian;
-            return value;
         }
 
         /// <summary>Passes over a sequence, of defined or undefined length, and its items.</summary>
@@ -249,11 +242,11 @@ namespace PFileViewer
             switch (vr)
             {
                 case "US":
-                    return length >= 2 ? (littleEndian ? BitConverter.ToUInt16(file, position) : file[position] << 8 | file[position + 1]).ToString() : "";
+                    return length >= 2 ? ReadUInt16At(position).ToString() : "";
                 case "UL":
                     return length >= 4 ? ReadUInt32At(position).ToString() : "";
                 case "SS":
-                    return length >= 2 ? ((short)(littleEndian ? BitConverter.ToUInt16(file, position) : file[position] << 8 | file[position + 1])).ToString() : "";
+                    return length >= 2 ? ((short)ReadUInt16At(position)).ToString() : "";
                 case "SL":
                     return length >= 4 ? ((int)ReadUInt32At(position)).ToString() : "";
                 case "OB":
@@ -264,6 +257,15 @@ namespace PFileViewer
                 default:
                     return Encoding.ASCII.GetString(file, position, length).TrimEnd(' ', '\0');
             }
+        }
+
+        private ushort ReadUInt16At(int offset)
+        {
+            int saved = position;
+            position = offset;
+            ushort value = ReadUInt16();
+            position = saved;
+            return value;
         }
 
         private uint ReadUInt32At(int offset)
@@ -281,6 +283,7 @@ namespace PFileViewer
             dicomInfo.Add(string.Format("({0:X4},{1:X4}) {2}: {3}", tag >> 16, tag & 0xFFFF, name, value));
             switch (tag)
             {
+                case 0x00020010: transferSyntax = value; break;
                 case 0x00280002: samplesPerPixel = int.Parse(value); break;
                 case 0x00280006: planarConfiguration = int.Parse(value); break;
                 case 0x00280010: height = int.Parse(value); break;
@@ -312,8 +315,7 @@ namespace PFileViewer
             int count = Math.Min(width * height, pixelLength / 2);
             for (int i = 0; i < count; i++)
             {
-                int offset = pixelOffset + 2 * i;
-                ushort value = littleEndian ? BitConverter.ToUInt16(file, offset) : (ushort)(file[offset] << 8 | file[offset + 1]);
+                ushort value = ReadUInt16At(pixelOffset + 2 * i);
                 pixels.Add(signedImage ? (ushort)((short)value + 32768) : value);
             }
         }
