@@ -134,23 +134,34 @@ namespace PFileViewer
             }
         }
 
+        private ushort UInt16At(int offset)
+        {
+            return littleEndian ? BitConverter.ToUInt16(file, offset) : (ushort)(file[offset] << 8 | file[offset + 1]);
+        }
+
+        private uint UInt32At(int offset)
+        {
+            return littleEndian ? BitConverter.ToUInt32(file, offset)
+                : (uint)(file[offset] << 24 | file[offset + 1] << 16 | file[offset + 2] << 8 | file[offset + 3]);
+        }
+
         private ushort ReadUInt16()
         {
-            ushort value = littleEndian ? BitConverter.ToUInt16(file, position) : (ushort)(file[position] << 8 | file[position + 1]);
             position += 2;
-            return value;
+            return UInt16At(position - 2);
         }
 
         private uint ReadUInt32()
         {
-            uint value = littleEndian ? BitConverter.ToUInt32(file, position)
-                : (uint)(file[position] << 24 | file[position + 1] << 16 | file[position + 2] << 8 | file[position + 3]);
             position += 4;
-            return value;
+            return UInt32At(position - 4);
         }
 
-        /// <summary>Reads one data element, records what the image needs and adds its line to dicomInfo.</summary>
-        private void ReadElement()
+        /// <summary>
+        /// Reads one data element. One of the data set itself (record) gives the image what it
+        /// needs and adds its line to dicomInfo; one inside a sequence item is only passed over.
+        /// </summary>
+        private void ReadElement(bool record = true)
         {
             // The file meta group is always little endian.
             bool savedEndian = littleEndian;
@@ -178,7 +189,7 @@ namespace PFileViewer
             }
 
             string value;
-            if (tag == 0x7FE00010)
+            if (tag == 0x7FE00010 && record)
             {
                 pixelOffset = position;
                 pixelLength = (int)Math.Min(length, (uint)(file.Length - position));
@@ -194,7 +205,8 @@ namespace PFileViewer
                 value = ReadValue(vr, (int)Math.Min(length, (uint)(file.Length - position)));
                 position += (int)length;
             }
-            Record(tag, value);
+            if (record)
+                Record(tag, value);
             littleEndian = savedEndian;
         }
 
@@ -224,17 +236,10 @@ namespace PFileViewer
                         if (itemTag == 0xFFFEE00D)
                             break;
                         position -= 8;
-                        ReadElementQuietly();
+                        ReadElement(false);
                     }
                 }
             }
-        }
-
-        private void ReadElementQuietly()
-        {
-            int lines = dicomInfo.Count;
-            ReadElement();
-            dicomInfo.RemoveRange(lines, dicomInfo.Count - lines);
         }
 
         private string ReadValue(string vr, int length)
@@ -242,13 +247,13 @@ namespace PFileViewer
             switch (vr)
             {
                 case "US":
-                    return length >= 2 ? ReadUInt16At(position).ToString() : "";
+                    return length >= 2 ? UInt16At(position).ToString() : "";
                 case "UL":
-                    return length >= 4 ? ReadUInt32At(position).ToString() : "";
+                    return length >= 4 ? UInt32At(position).ToString() : "";
                 case "SS":
-                    return length >= 2 ? ((short)ReadUInt16At(position)).ToString() : "";
+                    return length >= 2 ? ((short)UInt16At(position)).ToString() : "";
                 case "SL":
-                    return length >= 4 ? ((int)ReadUInt32At(position)).ToString() : "";
+                    return length >= 4 ? ((int)UInt32At(position)).ToString() : "";
                 case "OB":
                 case "OW":
                 case "OF":
@@ -257,24 +262,6 @@ namespace PFileViewer
                 default:
                     return Encoding.ASCII.GetString(file, position, length).TrimEnd(' ', '\0');
             }
-        }
-
-        private ushort ReadUInt16At(int offset)
-        {
-            int saved = position;
-            position = offset;
-            ushort value = ReadUInt16();
-            position = saved;
-            return value;
-        }
-
-        private uint ReadUInt32At(int offset)
-        {
-            int saved = position;
-            position = offset;
-            uint value = ReadUInt32();
-            position = saved;
-            return value;
         }
 
         private void Record(uint tag, string value)
@@ -315,7 +302,7 @@ namespace PFileViewer
             int count = Math.Min(width * height, pixelLength / 2);
             for (int i = 0; i < count; i++)
             {
-                ushort value = ReadUInt16At(pixelOffset + 2 * i);
+                ushort value = UInt16At(pixelOffset + 2 * i);
                 pixels.Add(signedImage ? (ushort)((short)value + 32768) : value);
             }
         }

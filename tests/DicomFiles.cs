@@ -38,10 +38,6 @@ namespace PFileViewer.Tests
                 Element(file, 0x0002, 0x0010, "UI", Text(TransferSyntax), true, true);
             }
             Element(file, 0x0008, 0x0060, "CS", Text("OT"), explicitVR, little);
-            // A sequence of undefined length, with one item of undefined length, is passed over.
-            MemoryStream sequence = new MemoryStream();
-            Element(sequence, 0x0008, 0x0100, "SH", Text("CODE"), explicitVR, little);
-            Element(file, 0x0008, 0x1140, "SQ", null, explicitVR, little, sequence.ToArray());
             Element(file, 0x0010, 0x0010, "PN", Text("Doe^Jane"), explicitVR, little);
             Element(file, 0x0028, 0x0002, "US", UShort(Samples, little), explicitVR, little);
             if (Samples == 3)
@@ -54,6 +50,12 @@ namespace PFileViewer.Tests
                 Element(file, 0x0028, 0x1050, "DS", Text(WindowCentre), explicitVR, little);
             if (WindowWidth != null)
                 Element(file, 0x0028, 0x1051, "DS", Text(WindowWidth), explicitVR, little);
+            // A sequence of undefined length, with one item of undefined length, is passed over,
+            // and what its item holds (here an icon's Rows) is not the image's.
+            MemoryStream sequence = new MemoryStream();
+            Element(sequence, 0x0008, 0x0100, "SH", Text("CODE"), explicitVR, little);
+            Element(sequence, 0x0028, 0x0010, "US", UShort(99, little), explicitVR, little);
+            Element(file, 0x0088, 0x0200, "SQ", null, explicitVR, little, sequence.ToArray());
             Element(file, 0x7FE0, 0x0010, BitsAllocated == 16 ? "OW" : "OB", Pixels, explicitVR, little);
             string path = Path.Combine(Path.GetTempPath(), name);
             File.WriteAllBytes(path, file.ToArray());
