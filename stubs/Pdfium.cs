@@ -115,7 +115,7 @@ namespace PdfiumViewer
             IntPtr page = NativeMethods.FPDF_LoadPage(document, pageIndex);
             IntPtr target = NativeMethods.FPDFBitmap_CreateEx(bitmap.Width, bitmap.Height, 4, bits.Scan0, bits.Stride);
             NativeMethods.FPDFBitmap_FillRect(target, 0, 0, bitmap.Width, bitmap.Height, 0xFFFFFFFF);
-            NativeMethods.FPDF_RenderPageBitmap(target, page, 0, 0, bitmap.Width, bitmap.Height, 0, 0x01 | 0x10);
+            NativeMethods.FPDF_RenderPageBitmap(target, page, 0, 0, bitmap.Width, bitmap.Height, 0, 0x01);
             NativeMethods.FPDFBitmap_Destroy(target);
             NativeMethods.FPDF_ClosePage(page);
             bitmap.UnlockBits(bits);

@@ -11,7 +11,7 @@ namespace PFileViewer.Tests
 {
     public class PdfTests
     {
-        /// <summary>A PDF of Letter pages; page k (from 0) has a black band k+1 tenths of its height at the top.</summary>
+        /// <summary>A PDF of Letter pages; page k (from 0) has a blue band k+1 tenths of its height at the top.</summary>
         public static string WritePdf(string name, int pages)
         {
             StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
@@ -30,7 +30,7 @@ namespace PFileViewer.Tests
             for (int i = 0; i < pages; i++)
             {
                 int band = 792 * (i + 1) / 10;
-                string content = "0 0 0 rg 0 " + (792 - band) + " 612 " + band + " re f";
+                string content = "0 0 1 rg 0 " + (792 - band) + " 612 " + band + " re f";
                 add(3 + 2 * i, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Contents " + (4 + 2 * i) + " 0 R >>");
                 add(4 + 2 * i, "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream");
             }
@@ -49,7 +49,7 @@ namespace PFileViewer.Tests
             return form;
         }
 
-        /// <summary>How far down the first shown page its black band reaches, as a share of the page's width.</summary>
+        /// <summary>How far down the first shown page its blue band reaches, as a share of the page's width.</summary>
         public static double BandShare(PdfRenderer renderer)
         {
             using (Bitmap shot = Ui.Snapshot(renderer))
@@ -83,7 +83,7 @@ namespace PFileViewer.Tests
                 // The first page's band is a tenth of 792 points high on a page 612 wide.
                 Assert.InRange(BandShare(viewer.Renderer), 0.12, 0.14);
                 using (Bitmap shot = Ui.Snapshot(viewer.Renderer))
-                    Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(viewer.Renderer.ClientSize.Width - 30, 12).ToArgb());
+                    Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(viewer.Renderer.ClientSize.Width - 30, 12).ToArgb());
                 Assert.True(viewer.Renderer.AutoScrollMinSize.Height > 3 * viewer.Renderer.AutoScrollMinSize.Width);
 
                 Ui.Call(viewer.Renderer, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
