@@ -2600,18 +2600,24 @@ namespace PFileViewer
         {
             try
             {
-                // AllowSomePages lets the user pick a page range.
-                PrintDialog _printDialog = new PrintDialog() {  AllowSomePages = true };
-                System.Drawing.Printing.PrintDocument pdoc = MainPDFViewer.Document.CreatePrintDocument();
-
-                _printDialog.Document = pdoc;
-                if (_printDialog.ShowDialog() == DialogResult.OK)
-                    pdoc.Print();
+                printPdfDocument(MainPDFViewer.Document);
             }
             catch (Exception f)
             {
                 MessageBox.Show("PDF Printing Error.");
             }
+        }
+
+        /// <summary>Shows the print dialog for a PDF document and prints the pages chosen there.</summary>
+        private void printPdfDocument(PdfiumViewer.PdfDocument document)
+        {
+            // AllowSomePages lets the user pick a page range.
+            PrintDialog _printDialog = new PrintDialog() {  AllowSomePages = true };
+            System.Drawing.Printing.PrintDocument pdoc = document.CreatePrintDocument();
+
+            _printDialog.Document = pdoc;
+            if (_printDialog.ShowDialog() == DialogResult.OK)
+                pdoc.Print();
         }
 
         /// <summary>
@@ -2624,13 +2630,7 @@ namespace PFileViewer
             {
                 using (GroupDocs.Viewer.Viewer viewer = new GroupDocs.Viewer.Viewer(currentFilePath))
                 using (PdfiumViewer.PdfDocument document = CADToPDF(viewer, currentFilePath))
-                {
-                    PrintDialog _printDialog = new PrintDialog() { AllowSomePages = true };
-                    System.Drawing.Printing.PrintDocument pdoc = document.CreatePrintDocument();
-                    _printDialog.Document = pdoc;
-                    if (_printDialog.ShowDialog() == DialogResult.OK)
-                        pdoc.Print();
-                }
+                    printPdfDocument(document);
             }
             catch (Exception f)
             {
