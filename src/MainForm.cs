@@ -237,13 +237,15 @@ namespace PFileViewer
 
         /// <summary>
         /// The user data folder is a fixed name under the temp folder, so every instance shares it.
-        /// The nulls select the default browser runtime and default options.
+        /// It goes in CreationProperties, with the default runtime and options, and the browser
+        /// starts from them at once, so a Source set straight after, as the file-path constructor
+        /// sets one, joins this start instead of starting a default browser that this one refuses.
         /// </summary>
         private async void InitializeAsync()
         {
-            CoreWebView2Environment env = await CoreWebView2Environment.CreateAsync(
-                null, Path.Combine(Path.GetTempPath(), "83038047-F09C-4A2B-81A8-57294AFC39AE"), null);
-            await MainBrowser.EnsureCoreWebView2Async(env);
+            MainBrowser.CreationProperties = new CoreWebView2CreationProperties {
+                UserDataFolder = Path.Combine(Path.GetTempPath(), "83038047-F09C-4A2B-81A8-57294AFC39AE") };
+            await MainBrowser.EnsureCoreWebView2Async();
         }
 
         //End of licensing
@@ -304,7 +306,11 @@ namespace PFileViewer
                 this.Invoke(new Action(() => updateBMP(new_bmp)));
             else
             {
+                // The image replaced here is released, the shared placeholder aside.
+                Image previous = MainBox.Image;
                 MainBox.Image = new_bmp;
+                if (previous != null && previous != placeholder && previous != new_bmp)
+                    previous.Dispose();
                 SizeLabel.Text = "Size: " + new_bmp.Width + " X " + new_bmp.Height;
 
                 int newBMPColorDepth = BitDepthFromImage(new_bmp);
@@ -457,12 +463,12 @@ namespace PFileViewer
             string fileName = Path.GetFileName(FilePath);
             try
             {
-                // Errors from this first load are swallowed, and the window stays open.
+                // Errors from this first load are reported, and the window stays open.
                 ReadAndDisplayFile(FilePath, fileName);
             }
             catch
             {
-
+                System.Windows.Forms.MessageBox.Show("Error: this file is corrupted or not in a supported format.");
             }
 
         }
@@ -658,13 +664,12 @@ namespace PFileViewer
 
                         this.Cursor = Cursors.Default;
                     }
-
-                    if (choofdlog != null)
-                        choofdlog.Dispose();
                 }
 
+                if (choofdlog != null)
+                    choofdlog.Dispose();
             }
-            catch (Exception f) { System.Windows.Forms.MessageBox.Show("Error: this file is corrupted or not in a supported format."); }
+            catch (Exception f) { this.Cursor = Cursors.Default; System.Windows.Forms.MessageBox.Show("Error: this file is corrupted or not in a supported format."); }
         }
 
 
@@ -977,13 +982,14 @@ namespace PFileViewer
                 {
                     SetVideoVisibility(true);
                     // new Uri needs an absolute path. A relative one throws UriFormatException,
-                    // and the catch hides the player.
+                    // and the catch hides the player and says so.
                     MainMediaPlayer_SafePlay(new Uri(fileName));
                     this.Text = "Northwind File Viewer: " + fileNameOnly;
                 }
                 catch (Exception)
                 {
                     SetVideoVisibility(false);
+                    MessageBox.Show("Unable to play this file.");
                 }
             }
             else if ((X_I_or_V == XrayImageVideoOrDoc.Doc) || (X_I_or_V == XrayImageVideoOrDoc.CAD) || (X_I_or_V == XrayImageVideoOrDoc.Visio))
@@ -2247,9 +2253,8 @@ namespace PFileViewer
                 else
                     MessageBox.Show("No VLC Libraries at this location");
                 Cursor = Cursors.Default;
-                folderBrowserDialog2.Dispose();
             }
-
+            folderBrowserDialog2.Dispose();
         }
         #region Elevated Stuff
 

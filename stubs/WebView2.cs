@@ -12,16 +12,8 @@ using System.Windows.Forms;
 
 namespace Microsoft.Web.WebView2.Core
 {
-    public class CoreWebView2EnvironmentOptions
-    {
-    }
-
     public class CoreWebView2Environment
     {
-        public static Task<CoreWebView2Environment> CreateAsync(string browserExecutableFolder, string userDataFolder, CoreWebView2EnvironmentOptions options)
-        {
-            return Task.FromResult(new CoreWebView2Environment());
-        }
     }
 }
 
@@ -31,6 +23,7 @@ namespace Microsoft.Web.WebView2.WinForms
 
     public class CoreWebView2CreationProperties
     {
+        public string UserDataFolder { get; set; }
     }
 
     public class WebView2 : Control, ISupportInitialize
@@ -67,7 +60,7 @@ namespace Microsoft.Web.WebView2.WinForms
             page.Text = PlainText(htmlContent);
         }
 
-        public Task EnsureCoreWebView2Async(CoreWebView2Environment environment)
+        public Task EnsureCoreWebView2Async(CoreWebView2Environment environment = null)
         {
             return Task.FromResult(0);
         }
