@@ -1974,7 +1974,6 @@ namespace PFileViewer
             System.Windows.Forms.MessageBox.Show("Sam, once we have an official readme I can put it here.");
         }
 
-        // done
         private void toolStripZoomFit_Click(object sender, EventArgs e)
         {
             // For the PDF viewer, zoom to fit means 100 %.
@@ -1986,7 +1985,6 @@ namespace PFileViewer
             MainBox.ZoomToFit();
         }
 
-        // done
         private void toolStripResetWL_Click(object sender, EventArgs e)
         {
             ResetWL();
@@ -2022,7 +2020,6 @@ namespace PFileViewer
             ViewDicomTags();
         }
 
-        // Done
         private void toolStripShowGraph_Click(object sender, EventArgs e)
         {
             if (GraphIsOpen == false)
