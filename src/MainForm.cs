@@ -658,8 +658,6 @@ namespace PFileViewer
                     {
                         this.Cursor = Cursors.WaitCursor;
 
-                        string extension = Path.GetExtension(choofdlog.FileName);
-
                         ReadAndDisplayFile(choofdlog.FileName, choofdlog.SafeFileName);
 
                         this.Cursor = Cursors.Default;
