@@ -1756,14 +1756,14 @@ namespace PFileViewer
             {
                 byte* row = (byte*)bmData.Scan0 + (y * bmData.Stride);
                 // Source rows are width × 3 bytes with no padding, interleaved as R, G, B.
-                int tmpHei = y * imgWidthP * 3;
+                int rowStart = y * imgWidthP * bytesPerPixel;
                 for (int x = 0; x < wid3; x = x + bytesPerPixel)
                 {
                     // The bitmap stores pixels as B, G, R, so the source's first sample goes to
                     // offset 2. All three channels pass through the same 8-bit table.
-                    row[x + 2] = (lut8P[pix24P[tmpHei + x + 0]]);
-                    row[x + 1] = (lut8P[pix24P[tmpHei + x + 1]]);
-                    row[x + 0] = (lut8P[pix24P[tmpHei + x + 2]]);
+                    row[x + 2] = (lut8P[pix24P[rowStart + x + 0]]);
+                    row[x + 1] = (lut8P[pix24P[rowStart + x + 1]]);
+                    row[x + 0] = (lut8P[pix24P[rowStart + x + 2]]);
                 }
             }
             bmp.UnlockBits(bmData);
