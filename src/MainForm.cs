@@ -498,9 +498,9 @@ namespace PFileViewer
             placeholder = new Bitmap(100, 100);
             // White 100 × 100 image shown whenever nothing is loaded. It is created once here and
             // reused for every file.
-            Graphics e = Graphics.FromImage(placeholder);
-            e.Clear(Color.White);
-            e.Dispose();
+            Graphics g = Graphics.FromImage(placeholder);
+            g.Clear(Color.White);
+            g.Dispose();
             // Get Placeholder^
 
             pix8P = new List<byte>();
