@@ -16,23 +16,9 @@ namespace PFileViewer.Tests
             return new DicomFiles { Pixels = new byte[] { 0, 50, 100, 150, 200, 250 }, WindowCentre = "125", WindowWidth = "250" }.Write(name);
         }
 
-        private static MainForm Open(string path)
-        {
-            MainForm form = Ui.NewMainForm();
-            Ui.Call(form, "ReadAndDisplayFile", path, Path.GetFileName(path));
-            return form;
-        }
-
         private static string Status(MainForm form)
         {
             return string.Join(" | ", new[] { "SizeLabel", "toolStripWidth", "toolStripLevel", "toolStripWinMin", "toolStripWinMax" }.Select(n => Ui.Item(form, n).Text));
-        }
-
-        private static void Drag(ImageBox box, MouseButtons button, Point from, Point to)
-        {
-            Ui.Call(box, "OnMouseDown", new MouseEventArgs(button, 1, from.X, from.Y, 0));
-            Ui.Call(box, "OnMouseMove", new MouseEventArgs(button, 0, to.X, to.Y, 0));
-            Ui.Call(box, "OnMouseUp", new MouseEventArgs(button, 1, to.X, to.Y, 0));
         }
 
         [Fact]
@@ -41,7 +27,7 @@ namespace PFileViewer.Tests
             string path = Grey8("grey8.dcm");
             Ui.Run(ui =>
             {
-                MainForm form = Open(path);
+                MainForm form = Ui.Open(path);
                 Bitmap shown = (Bitmap)Ui.Get<ImageBox>(form, "MainBox").Image;
                 Assert.Equal("Size: 3 X 2 | Width: 250 | Level: 125 | Min: 0 | Max: 250", Status(form));
                 Assert.Equal(Color.FromArgb(0, 0, 0), shown.GetPixel(0, 0));
@@ -60,7 +46,7 @@ namespace PFileViewer.Tests
                 Pixels = DicomFiles.Words(true, -100, 0, 100, -100, 0, 100) }.Write("signed16.dcm");
             Ui.Run(ui =>
             {
-                MainForm form = Open(plain);
+                MainForm form = Ui.Open(plain);
                 Assert.Equal("Size: 3 X 2 | Width: 2000 | Level: 2000 | Min: 1000 | Max: 3000", Status(form));
                 Ui.Call(form, "ReadAndDisplayFile", signed, "signed16.dcm");
                 Assert.Equal("Size: 3 X 2 | Width: 200 | Level: 32768 | Min: 32668 | Max: 32868", Status(form));
@@ -78,7 +64,7 @@ namespace PFileViewer.Tests
                 Pixels = new byte[] { 255, 0, 0, 0, 0, 255 } }.Write("colour.dcm");
             Ui.Run(ui =>
             {
-                Bitmap shown = (Bitmap)Ui.Get<ImageBox>(Open(path), "MainBox").Image;
+                Bitmap shown = (Bitmap)Ui.Get<ImageBox>(Ui.Open(path), "MainBox").Image;
                 Assert.Equal(Color.FromArgb(255, 0, 0), shown.GetPixel(0, 0));
                 Assert.Equal(Color.FromArgb(0, 0, 255), shown.GetPixel(1, 0));
             });
@@ -90,7 +76,7 @@ namespace PFileViewer.Tests
             string path = Grey8("drag.dcm");
             Ui.Run(ui =>
             {
-                MainForm form = Open(path);
+                MainForm form = Ui.Open(path);
                 ImageBox box = Ui.Get<ImageBox>(form, "MainBox");
                 ToolStripButton graphButton = Ui.Get<ToolStripButton>(form, "toolStripShowGraph");
                 graphButton.PerformClick();
@@ -99,7 +85,7 @@ namespace PFileViewer.Tests
                 Assert.Equal("Window/Level Graph - Width: 250, Level: 125", graph.Text);
 
                 // 0.58 per pixel at width 250: 20 px left narrows by 11, 10 px up lowers by 5.
-                Drag(box, MouseButtons.Right, new Point(100, 100), new Point(80, 90));
+                Ui.Drag(box, MouseButtons.Right, new Point(100, 100), new Point(80, 90));
                 Assert.Equal("Size: 3 X 2 | Width: 239 | Level: 120 | Min: 1 | Max: 239", Status(form));
                 Assert.Equal("Window/Level Graph - Width: 239, Level: 120", graph.Text);
                 Assert.Equal(106, ((Bitmap)box.Image).GetPixel(2, 0).R);
@@ -140,7 +126,7 @@ namespace PFileViewer.Tests
             string compressed = new DicomFiles { TransferSyntax = DicomFiles.JpegBaseline, Pixels = new byte[6] }.Write("jpeg.dcm");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Open(notDicom);
+                MainForm form = Ui.Open(notDicom);
                 Bitmap shown = (Bitmap)Ui.Get<ImageBox>(form, "MainBox").Image;
                 Assert.Equal(240, shown.GetPixel(shown.Width / 2, shown.Height / 2).R);
                 Assert.Equal("Size:", Ui.Item(form, "SizeLabel").Text);

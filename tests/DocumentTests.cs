@@ -36,8 +36,7 @@ namespace PFileViewer.Tests
             string path = Write(name, "binary <b>\n");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", path, name);
+                MainForm form = Ui.Open(path);
                 WebView2 browser = Ui.Get<WebView2>(form, "MainBrowser");
                 Assert.True(browser.Visible);
                 Assert.Equal(name + "\r\n" + expected, Shown(browser));
@@ -55,8 +54,7 @@ namespace PFileViewer.Tests
             new Bitmap(4, 4).Save(image);
             Ui.Run(ui =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", html, "page.html");
+                MainForm form = Ui.Open(html);
                 WebView2 browser = Ui.Get<WebView2>(form, "MainBrowser");
                 Assert.True(browser.Visible);
                 Assert.Equal("Hello & welcome", Shown(browser));
@@ -76,8 +74,7 @@ namespace PFileViewer.Tests
             string path = Write(name, "0\nSECTION\n");
             Ui.Run(ui =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", path, name);
+                MainForm form = Ui.Open(path);
                 PdfViewer viewer = Ui.Get<PdfViewer>(form, "MainPDFViewer");
                 Assert.True(viewer.Visible);
                 Assert.Equal(MouseWheelMode.PanOnly, viewer.Renderer.MouseWheelMode);
@@ -107,8 +104,7 @@ namespace PFileViewer.Tests
             string path = Write(name, "content");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", path, name);
+                MainForm form = Ui.Open(path);
                 Ui.Item(form, "printToolStripMenuItem").PerformClick();
             });
             Assert.Empty(ui.Messages);

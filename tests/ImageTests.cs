@@ -47,13 +47,6 @@ namespace PFileViewer.Tests
             return path;
         }
 
-        private static void Drag(ImageBox box, Point from, Point to)
-        {
-            Ui.Call(box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
-            Ui.Call(box, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-            Ui.Call(box, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
-        }
-
         [Fact]
         public void AnImageShowsFittedWithItsSizeAndDepthAndACorruptOneGivesThePlaceholder()
         {
@@ -62,8 +55,7 @@ namespace PFileViewer.Tests
             File.WriteAllText(corrupt, "not a picture");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", png, "half.png");
+                MainForm form = Ui.Open(png);
                 ImageBox box = Ui.Get<ImageBox>(form, "MainBox");
                 Assert.Equal("Size: 200 X 100", Ui.Item(form, "SizeLabel").Text);
                 Assert.Equal("Bit Depth: 24", Ui.Item(form, "BitDepthLabel").Text);
@@ -122,8 +114,7 @@ namespace PFileViewer.Tests
             string without = ThreeMF("without.3mf", false);
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", with, "with.3mf");
+                MainForm form = Ui.Open(with);
                 Assert.Equal("Size: 64 X 48", Ui.Item(form, "SizeLabel").Text);
                 Assert.Equal("Northwind File Viewer: with.3mf", form.Text);
                 Assert.True(Ui.Item(form, "printToolStripMenuItem").Available);
@@ -139,8 +130,7 @@ namespace PFileViewer.Tests
             string png = HalfAndHalf("zoom.png", ImageFormat.Png);
             Ui.Run(ui =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", png, "zoom.png");
+                MainForm form = Ui.Open(png);
                 ImageBox box = Ui.Get<ImageBox>(form, "MainBox");
                 Point centre = new Point(box.Width / 2, box.Height / 2);
                 Func<Point, int> shade = point => { using (Bitmap shot = Ui.Snapshot(box)) return shot.GetPixel(point.X, point.Y).R; };
@@ -149,7 +139,7 @@ namespace PFileViewer.Tests
                 menu.PerformClick();
                 Assert.True(Ui.Get<ToolStripButton>(form, "toolStripZoomWindow").Checked);
                 // A rectangle inside the black half, just left of the middle.
-                Drag(box, new Point(centre.X - 60, centre.Y - 10), new Point(centre.X - 20, centre.Y + 10));
+                Ui.Drag(box, MouseButtons.Left, new Point(centre.X - 60, centre.Y - 10), new Point(centre.X - 20, centre.Y + 10));
                 Assert.Equal(0, shade(new Point(box.Width - 5, centre.Y)));
 
                 Ui.Get<ToolStripButton>(form, "toolStripZoomFit").PerformClick();
@@ -158,7 +148,7 @@ namespace PFileViewer.Tests
                 Ui.Get<ToolStripButton>(form, "toolStripZoomWindow").PerformClick();
                 Assert.False(menu.Checked);
                 // With zoom window off, dragging right by a third of the box pans the black half right.
-                Drag(box, centre, new Point(centre.X + box.Width / 3, centre.Y));
+                Ui.Drag(box, MouseButtons.Left, centre, new Point(centre.X + box.Width / 3, centre.Y));
                 Assert.Equal(0, shade(new Point(centre.X + box.Width / 6, centre.Y)));
             });
         }
@@ -169,8 +159,7 @@ namespace PFileViewer.Tests
             string png = HalfAndHalf("print.png", ImageFormat.Png);
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", png, "print.png");
+                MainForm form = Ui.Open(png);
                 Ui.Item(form, "printToolStripMenuItem").PerformClick();
             });
             Assert.Empty(ui.Messages);

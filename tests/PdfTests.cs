@@ -42,13 +42,6 @@ namespace PFileViewer.Tests
             return path;
         }
 
-        private static MainForm Open(string path)
-        {
-            MainForm form = Ui.NewMainForm();
-            Ui.Call(form, "ReadAndDisplayFile", path, Path.GetFileName(path));
-            return form;
-        }
-
         /// <summary>How far down the first shown page its blue band reaches, as a share of the page's width.</summary>
         public static double BandShare(PdfRenderer renderer)
         {
@@ -76,7 +69,7 @@ namespace PFileViewer.Tests
             string path = WritePdf("three.pdf", 3);
             Ui.Run(ui =>
             {
-                MainForm form = Open(path);
+                MainForm form = Ui.Open(path);
                 PdfViewer viewer = Ui.Get<PdfViewer>(form, "MainPDFViewer");
                 Assert.True(viewer.Visible);
                 Assert.Equal(1.0, viewer.Renderer.Zoom);
@@ -99,7 +92,7 @@ namespace PFileViewer.Tests
             string path = WritePdf("zoom.pdf", 2);
             Ui.Run(ui =>
             {
-                MainForm form = Open(path);
+                MainForm form = Ui.Open(path);
                 PdfRenderer renderer = Ui.Get<PdfViewer>(form, "MainPDFViewer").Renderer;
                 Ui.Get<ToolStripButton>(form, "toolStripZoomWindow").PerformClick();
                 Assert.True(Ui.Get<ToolStripMenuItem>(form, "zoomWindowToolStripMenuItem").Checked);
@@ -123,7 +116,7 @@ namespace PFileViewer.Tests
             File.WriteAllText(damaged, "%PDF-1.4 nothing else");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Open(good);
+                MainForm form = Ui.Open(good);
                 PdfViewer viewer = Ui.Get<PdfViewer>(form, "MainPDFViewer");
                 PdfDocument document = viewer.Document;
                 Ui.Call(form, "ReadAndDisplayFile", damaged, "damaged.pdf");
@@ -142,7 +135,7 @@ namespace PFileViewer.Tests
             {
                 u.PrintFromPage = 2;
                 u.PrintToPage = 3;
-                MainForm form = Open(path);
+                MainForm form = Ui.Open(path);
                 Ui.Item(form, "printToolStripMenuItem").PerformClick();
             });
             Assert.Empty(ui.Messages);

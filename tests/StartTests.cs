@@ -78,8 +78,7 @@ namespace PFileViewer.Tests
             File.WriteAllText(unknown, "x");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", image, "before-unknown.png");
+                MainForm form = Ui.Open(image);
                 Ui.Call(form, "ReadAndDisplayFile", unknown, "notes.xyz");
                 Assert.Equal("Size: ", Ui.Item(form, "SizeLabel").Text);
                 Assert.False(Ui.Item(form, "printToolStripMenuItem").Available);

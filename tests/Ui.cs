@@ -205,6 +205,22 @@ namespace PFileViewer.Tests
             return form;
         }
 
+        /// <summary>A main form, built as NewMainForm does, that has opened the file.</summary>
+        public static MainForm Open(string path)
+        {
+            MainForm form = NewMainForm();
+            Call(form, "ReadAndDisplayFile", path, System.IO.Path.GetFileName(path));
+            return form;
+        }
+
+        /// <summary>Presses, moves and releases the button over the control, as a mouse drag does.</summary>
+        public static void Drag(Control control, MouseButtons button, Point from, Point to)
+        {
+            Call(control, "OnMouseDown", new MouseEventArgs(button, 1, from.X, from.Y, 0));
+            Call(control, "OnMouseMove", new MouseEventArgs(button, 0, to.X, to.Y, 0));
+            Call(control, "OnMouseUp", new MouseEventArgs(button, 1, to.X, to.Y, 0));
+        }
+
         public static T Control<T>(MainForm form, string name)
         {
             return Get<T>(form, name);

@@ -35,8 +35,7 @@ namespace PFileViewer.Tests
             new Bitmap(4, 4).Save(image);
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", video, "clip.mp4");
+                MainForm form = Ui.Open(video);
                 VlcControl player = Ui.Get<VlcControl>(form, "MainMediaPlayer");
                 Assert.True(player.Visible);
                 Assert.Equal("clip.mp4 - Playing", player.Text);
@@ -65,8 +64,7 @@ namespace PFileViewer.Tests
             string video = Media("song.mp3");
             Ui ui = Ui.Run(u =>
             {
-                MainForm form = Ui.NewMainForm();
-                Ui.Call(form, "ReadAndDisplayFile", video, "song.mp3");
+                MainForm form = Ui.Open(video);
                 Assert.Null(Ui.Field(form, "MainMediaPlayer"));
                 Assert.Equal("Size: ", Ui.Item(form, "SizeLabel").Text);
                 Assert.False(Ui.Item(form, "toolStripPlay").Available);
