@@ -41,6 +41,11 @@ namespace PFileViewer.Tests
 
         private static Thread StartUiThread()
         {
+            // Mono's file dialog spins without end when the folder it saved as its last one is gone
+            // (a deleted clone's), so the tests start without its saved state.
+            string dialogState = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config");
+            if (System.IO.File.Exists(dialogState))
+                System.IO.File.Delete(dialogState);
             Thread thread = new Thread(() =>
             {
                 foreach (Action action in work.GetConsumingEnumerable())
