@@ -194,8 +194,8 @@ namespace PdfiumViewer
             UpdateLayout();
         }
 
-        /// <summary>Pixels per point: at zoom 1.0 the widest page fills the width.</summary>
-        private double Scale
+        /// <summary>At zoom 1.0 the widest page fills the width.</summary>
+        private double PixelsPerPoint
         {
             get
             {
@@ -209,7 +209,7 @@ namespace PdfiumViewer
         private List<Rectangle> PageBounds()
         {
             List<Rectangle> bounds = new List<Rectangle>();
-            double scale = Scale;
+            double scale = PixelsPerPoint;
             int top = Gap;
             foreach (SizeF size in document.PageSizes)
             {
@@ -229,7 +229,7 @@ namespace PdfiumViewer
                 List<Rectangle> bounds = PageBounds();
                 Rectangle last = bounds.Count > 0 ? bounds[bounds.Count - 1] : Rectangle.Empty;
                 AutoScrollMinSize = new Size(last.Right + Gap, last.Bottom + Gap);
-                renderedScale = Scale;
+                renderedScale = PixelsPerPoint;
             }
             Invalidate();
         }
@@ -237,7 +237,7 @@ namespace PdfiumViewer
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
-            if (document != null && document.IsOpen && Math.Abs(Scale - renderedScale) > 0.001)
+            if (document != null && document.IsOpen && Math.Abs(PixelsPerPoint - renderedScale) > 0.001)
                 UpdateLayout();
         }
 
@@ -292,10 +292,10 @@ namespace PdfiumViewer
             if (ZoomWindowOn && selection.Width > 0 && selection.Height > 0 && document != null && document.IsOpen)
             {
                 double factor = Math.Min(ClientSize.Width / (double)selection.Width, ClientSize.Height / (double)selection.Height);
-                double oldScale = Scale;
+                double oldScale = PixelsPerPoint;
                 double left = selection.X - AutoScrollPosition.X, top = selection.Y - AutoScrollPosition.Y;
                 Zoom = zoom * factor;
-                double ratio = Scale / oldScale;
+                double ratio = PixelsPerPoint / oldScale;
                 AutoScrollPosition = new Point((int)((left - Gap) * ratio + Gap), (int)(top * ratio));
             }
             selection = Rectangle.Empty;
